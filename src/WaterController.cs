@@ -110,9 +110,9 @@ public class WaterController : MonoBehaviour
 
 	private float BoatPitchAngle(Vector3 _side1, Vector3 _side2)
 	{
-		// Slope from the height difference over the horizontal x/z distance between the two
-		// points.
-		return (Mathf.Tan((WaveHeight(_side1) - WaveHeight(_side2)) /
+		// The slope's angle: the arctangent of the height difference over the horizontal x/z
+		// distance between the two points.
+		return (Mathf.Atan((WaveHeight(_side1) - WaveHeight(_side2)) /
 			new Vector2(_side1.x - _side2.x, _side1.z - _side2.z).magnitude)) * Mathf.Rad2Deg;
 	}
 

@@ -227,7 +227,7 @@ namespace UnityEngine
 		public const float Rad2Deg = 180 / PI;
 
 		public static float Sin(float f) => MathF.Sin(f);
-		public static float Tan(float f) => MathF.Tan(f);
+		public static float Atan(float f) => MathF.Atan(f);
 
 		// 2D gradient noise: a pseudo-random unit gradient at each whole-number point, blended
 		// smoothly across each cell; scaled so that it stays within 0..1.

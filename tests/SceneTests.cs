@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -112,6 +113,24 @@ public class SceneTests
 		PlayerLoop.Frame(0.1f);
 		Assert.Equal(9, mesh.vertexCount);
 		Assert.Equal(water.WaveHeight(water.player.position), mesh.vertices[8].y);
+	}
+
+	[Fact]
+	public void BoatBobsAndTakesTheSlopesAngles()
+	{
+		WaterController water = Water();
+		water.verticleHeight = 0;
+		float Angle(Transform high, Transform low) => MathF.Atan((water.WaveHeight(high.position) - water.WaveHeight(low.position)) / 2) * 180 / MathF.PI;
+		PlayerLoop.Frame(0.3f);
+		// A steep ripple under the front left corner; the frame of no time leaves it as it is.
+		water.AddRipple(10);
+		PlayerLoop.Frame(0);
+		Transform boat = water.pitchRollTransform;
+		Assert.Equal(water.WaveHeight(water.player.position), boat.localPosition.y);
+		Assert.Equal(Angle(water.boatFront, water.boatBack), boat.localEulerAngles.x, 3);
+		Assert.Equal(Angle(water.boatLeft, water.boatRight), boat.localEulerAngles.z, 3);
+		Assert.InRange(boat.localEulerAngles.x, 45, 90);
+		Assert.InRange(boat.localEulerAngles.z, 45, 90);
 	}
 
 	[Fact]
