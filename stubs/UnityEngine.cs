@@ -81,7 +81,10 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			isPlaying = gameObject.active;
+			if (gameObject.active)
+			{
+				isPlaying = true;
+			}
 		}
 
 		public void Stop()
