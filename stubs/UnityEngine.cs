@@ -172,9 +172,9 @@ namespace UnityEngine
 			Resume(w => float.IsNaN(w.resumeAt));
 		}
 
-		static void Send(MonoBehaviour[] behaviours, string message)
+		static void Send(MonoBehaviour[] receivers, string message)
 		{
-			foreach (MonoBehaviour behaviour in behaviours)
+			foreach (MonoBehaviour behaviour in receivers)
 			{
 				behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
 			}
