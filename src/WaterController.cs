@@ -84,12 +84,12 @@ public class WaterController : MonoBehaviour
 				// put in the world while the mesh follows the player. Subtracting 0.5 centres
 				// Perlin's 0..1 output, so offsets span about ±planeHeight/2. The +100 keeps the x
 				// and z offsets from matching.
-				Vector3 _vector = new Vector3(
+				Vector3 offset = new Vector3(
 				(Mathf.PerlinNoise(((verticies[i].x + player.position.x) * planeScale) + (Time.timeSinceLevelLoad * planeSpeed) + seed, ((verticies[i].z + player.position.z) * planeScale) + (Time.timeSinceLevelLoad * planeSpeed) + seed) - 0.5f) * planeHeight,
 				WaveHeight(verticies[i] + player.position),
 				(Mathf.PerlinNoise(((verticies[i].x + player.position.x) * planeScale) + (Time.timeSinceLevelLoad * planeSpeed) + seed + 100, ((verticies[i].z + player.position.z) * planeScale) + (Time.timeSinceLevelLoad * planeSpeed) + seed + 100) - 0.5f) * planeHeight);
 
-				newVertices[i] = verticies[i] + _vector;
+				newVertices[i] = verticies[i] + offset;
 			}
 			meshFilter.mesh.vertices = newVertices;
 			meshFilter.mesh.RecalculateNormals();
