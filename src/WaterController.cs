@@ -100,7 +100,7 @@ public class WaterController : MonoBehaviour
 	{
 		if(pitchRollTransform != null && boatBack != null && boatFront != null && boatRight != null && boatLeft != null)
 		{
-			pitchRollTransform.transform.localEulerAngles = new Vector3(
+			pitchRollTransform.localEulerAngles = new Vector3(
 				BoatPitchAngle(boatFront.position, boatBack.position),
 				0,
 				BoatPitchAngle(boatLeft.position, boatRight.position)) * pitchRollMultiplier;
